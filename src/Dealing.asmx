@@ -1,0 +1,1 @@
+<%@ WebService Language="C#" CodeBehind="Dealing.asmx.cs" Class="MicroStore.Dealing" %>
