@@ -194,7 +194,7 @@ namespace MicroStore.Stubs {
         case 2: return reader.ReadInt16();
         case 4: return reader.ReadInt32();
         case 8: return type == 0x26 ? reader.ReadInt64()
-          : (object)Epoch.AddDays(reader.ReadInt32()).AddTicks((long)Math.Round(reader.ReadUInt32() * 100000 / 3.0));
+          : (object)Epoch.AddDays(reader.ReadInt32()).AddTicks((long)Math.Round(reader.ReadUInt32() * 100000.0 / 3));
         default: throw new NotSupportedException("parameter type " + type);
       }
     }
