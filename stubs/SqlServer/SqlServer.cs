@@ -188,15 +188,13 @@ namespace MicroStore.Stubs {
         return (type == 0xE7 ? Encoding.Unicode : Encoding.GetEncoding(932)).GetString(reader.ReadBytes(length));
       }
       reader.ReadByte();
-      switch (type == 0x26 || type == 0x6F ? reader.ReadByte() : -1) {  // INTN, DATETIMN
-        case 0: return null;
-        case 1: return (int)reader.ReadByte();
-        case 2: return reader.ReadInt16();
-        case 4: return reader.ReadInt32();
-        case 8: return type == 0x26 ? reader.ReadInt64()
-          : (object)Epoch.AddDays(reader.ReadInt32()).AddTicks((long)Math.Round(reader.ReadUInt32() * 100000.0 / 3));
-        default: throw new NotSupportedException("parameter type " + type);
+      int size = reader.ReadByte();
+      if (size == 0) return null;
+      if (type == 0x26 && size == 4) return reader.ReadInt32();  // INTN
+      if (type == 0x6F && size == 8) {  // DATETIMN: days since 1900-01-01, then 1/300 seconds since midnight
+        return Epoch.AddDays(reader.ReadInt32()).AddTicks((long)Math.Round(reader.ReadUInt32() * 100000.0 / 3));
       }
+      throw new NotSupportedException("parameter type " + type);
     }
 
     // Sends each result set as COLMETADATA and ROW tokens, in the TDS type of its values.
@@ -254,7 +252,6 @@ namespace MicroStore.Stubs {
         case string s: bytes = Encoding.Unicode.GetBytes(s); break;
         case short s: bytes = BitConverter.GetBytes(s); break;
         case int i: bytes = BitConverter.GetBytes(i); break;
-        case long l: bytes = BitConverter.GetBytes(l); break;
         case float f: bytes = BitConverter.GetBytes(f); break;
         case double d: bytes = BitConverter.GetBytes(d); break;
         case bool b: bytes = new[] { (byte)(b ? 1 : 0) }; break;
