@@ -178,28 +178,29 @@ namespace MicroStore {
 
       sqlReader = sqlCmdGetProceeds.ExecuteReader();
 
-      while(sqlReader.Read()) {
-        Proceed proceed = new Proceed();
-        proceed.Age = (string)sqlReader["Age"];
-        proceed.Category = (string)sqlReader["Category"];
-        proceed.City = (string)sqlReader["City"];
-        proceed.Section = (string)sqlReader["Section"];
-        proceed.Sex = (string)sqlReader["Sex"];
-        proceed.Group = (string)sqlReader["Group"];
-        proceed.Sales = (decimal)sqlReader["Sales"];
-        proceed.Count = (double)sqlReader["Count"];
-        proceed.Year = (Int16)sqlReader["Year"];
-        proceed.Month = (Int16)sqlReader["Month"];
-        // The query groups above product level and selects no date, so ProductName is null and
-        // AtDate stays DateTime.MinValue.
-        proceed.ProductName = null;
+      try {
+        while(sqlReader.Read()) {
+          Proceed proceed = new Proceed();
+          proceed.Age = (string)sqlReader["Age"];
+          proceed.Category = (string)sqlReader["Category"];
+          proceed.City = (string)sqlReader["City"];
+          proceed.Section = (string)sqlReader["Section"];
+          proceed.Sex = (string)sqlReader["Sex"];
+          proceed.Group = (string)sqlReader["Group"];
+          proceed.Sales = (decimal)sqlReader["Sales"];
+          proceed.Count = (double)sqlReader["Count"];
+          proceed.Year = (Int16)sqlReader["Year"];
+          proceed.Month = (Int16)sqlReader["Month"];
+          // The query groups above product level and selects no date, so ProductName is null and
+          // AtDate stays DateTime.MinValue.
+          proceed.ProductName = null;
 
-        alProceeds.Add(proceed);
+          alProceeds.Add(proceed);
+        }
+      } finally {
+        sqlReader.Close();
+        this.sqlConnection.Close();
       }
-
-      sqlReader.Close();
-
-      this.sqlConnection.Close();
 
       // No rows gives null rather than an empty array, and callers must check for it. The other
       // list methods follow the same rule.
@@ -234,27 +235,28 @@ namespace MicroStore {
 
       sqlReader = sqlCmdGetProceedsByCategory.ExecuteReader();
 
-      while(sqlReader.Read()) {
-        Proceed proceed = new Proceed();
-        proceed.Age = (string)sqlReader["Age"];
-        proceed.Category = (string)sqlReader["Category"];
-        proceed.City = (string)sqlReader["City"];
-        proceed.Section = (string)sqlReader["Section"];
-        proceed.Sex = (string)sqlReader["Sex"];
-        proceed.Group = (string)sqlReader["Group"];
-        proceed.AtDate = (DateTime)sqlReader["Date"];
-        proceed.Sales = (decimal)sqlReader["Sales"];
-        proceed.Count = (double)sqlReader["Count"];
-        proceed.ProductName = (string)sqlReader["ProductName"];
-        proceed.Year = (Int16)sqlReader["Year"];
-        proceed.Month = (Int16)sqlReader["Month"];
+      try {
+        while(sqlReader.Read()) {
+          Proceed proceed = new Proceed();
+          proceed.Age = (string)sqlReader["Age"];
+          proceed.Category = (string)sqlReader["Category"];
+          proceed.City = (string)sqlReader["City"];
+          proceed.Section = (string)sqlReader["Section"];
+          proceed.Sex = (string)sqlReader["Sex"];
+          proceed.Group = (string)sqlReader["Group"];
+          proceed.AtDate = (DateTime)sqlReader["Date"];
+          proceed.Sales = (decimal)sqlReader["Sales"];
+          proceed.Count = (double)sqlReader["Count"];
+          proceed.ProductName = (string)sqlReader["ProductName"];
+          proceed.Year = (Int16)sqlReader["Year"];
+          proceed.Month = (Int16)sqlReader["Month"];
 
-        alProceeds.Add(proceed);
+          alProceeds.Add(proceed);
+        }
+      } finally {
+        sqlReader.Close();
+        this.sqlConnection.Close();
       }
-
-      sqlReader.Close();
-
-      this.sqlConnection.Close();
 
       if(alProceeds.Count == 0)
         return null;
@@ -289,29 +291,30 @@ namespace MicroStore {
         return new Product();
       }
 
-      product.Name = (string)sqlReader["Name"];
-      product.Section = (string)sqlReader["Section"];
-      product.Category = (string)sqlReader["Category"];
-      product.SubCategory = (string)sqlReader["SubCategory"];
-      product.BrandName = (string)sqlReader["BrandName"];
-      product.RetailPrice = (decimal)sqlReader["RetailPrice"];
-      product.ClassId = (int)sqlReader["ClassId"];
-      product.Id = (int)sqlReader["Id"];
-      product.Number = (double)sqlReader["Number"];
-      product.RecycledPack = (bool)sqlReader["RecycledPack"];
-      product.LowFat = (bool)sqlReader["LowFat"];
-      product.CountPerCase = (Int16)sqlReader["CountPerCase"];
-      product.CaseCountPerPalette = (Int16)sqlReader["CaseCountPerPalette"];
-      product.Width = (float)sqlReader["Width"];
-      product.Height = (float)sqlReader["Height"];
-      product.Depth = (float)sqlReader["Depth"];
-      product.Weight = (float)sqlReader["Weight"];
-      product.NetWeight = (float)sqlReader["NetWeight"];
-      product.MakerName = (string)sqlReader["MakerName"];
-
-      sqlReader.Close();
-
-      this.sqlConnection.Close();
+      try {
+        product.Name = (string)sqlReader["Name"];
+        product.Section = (string)sqlReader["Section"];
+        product.Category = (string)sqlReader["Category"];
+        product.SubCategory = (string)sqlReader["SubCategory"];
+        product.BrandName = (string)sqlReader["BrandName"];
+        product.RetailPrice = (decimal)sqlReader["RetailPrice"];
+        product.ClassId = (int)sqlReader["ClassId"];
+        product.Id = (int)sqlReader["Id"];
+        product.Number = (double)sqlReader["Number"];
+        product.RecycledPack = (bool)sqlReader["RecycledPack"];
+        product.LowFat = (bool)sqlReader["LowFat"];
+        product.CountPerCase = (Int16)sqlReader["CountPerCase"];
+        product.CaseCountPerPalette = (Int16)sqlReader["CaseCountPerPalette"];
+        product.Width = (float)sqlReader["Width"];
+        product.Height = (float)sqlReader["Height"];
+        product.Depth = (float)sqlReader["Depth"];
+        product.Weight = (float)sqlReader["Weight"];
+        product.NetWeight = (float)sqlReader["NetWeight"];
+        product.MakerName = (string)sqlReader["MakerName"];
+      } finally {
+        sqlReader.Close();
+        this.sqlConnection.Close();
+      }
 
       return product;
     }
@@ -329,26 +332,27 @@ namespace MicroStore {
 
       sqlReader = sqlCmdGetAllShop.ExecuteReader();
 
-      while(sqlReader.Read()) {
-        Shop shop = new Shop();
-        shop.Id = (int)sqlReader["ID"];
-        shop.Name = (string)sqlReader["Name"];
-        shop.PostalCode = (string)sqlReader["PostalCode"];
-        // The parts are joined with no separator: "A" + "B" + "C" gives "ABC".
-        shop.Address = ((string)sqlReader["Prefecture"]) + ((string)sqlReader["City"]) + ((string)sqlReader["Street Code"]);
-        shop.Area = (string)sqlReader["Area"];
-        shop.Number = (double)sqlReader["Number"];
-        shop.ManagerName = (string)sqlReader["Manager"];
-        shop.Phone = (string)sqlReader["Phone"];
-        shop.Fax = (string)sqlReader["Fax"];
-        shop.HasAtm = (bool)sqlReader["HasATM"];
+      try {
+        while(sqlReader.Read()) {
+          Shop shop = new Shop();
+          shop.Id = (int)sqlReader["ID"];
+          shop.Name = (string)sqlReader["Name"];
+          shop.PostalCode = (string)sqlReader["PostalCode"];
+          // The parts are joined with no separator: "A" + "B" + "C" gives "ABC".
+          shop.Address = ((string)sqlReader["Prefecture"]) + ((string)sqlReader["City"]) + ((string)sqlReader["Street Code"]);
+          shop.Area = (string)sqlReader["Area"];
+          shop.Number = (double)sqlReader["Number"];
+          shop.ManagerName = (string)sqlReader["Manager"];
+          shop.Phone = (string)sqlReader["Phone"];
+          shop.Fax = (string)sqlReader["Fax"];
+          shop.HasAtm = (bool)sqlReader["HasATM"];
 
-        alShops.Add(shop);
+          alShops.Add(shop);
+        }
+      } finally {
+        sqlReader.Close();
+        this.sqlConnection.Close();
       }
-
-      sqlReader.Close();
-
-      this.sqlConnection.Close();
 
       if(alShops.Count == 0)
         return null;
@@ -391,7 +395,7 @@ namespace MicroStore {
           this.sqlCmdSetProductInOrder.Parameters["@Count"].Value = orderItems[i].Count;
           this.sqlCmdSetProductInOrder.ExecuteNonQuery();
         }
-      } catch(SqlException ex) {
+      } catch(Exception ex) {
         // Rolls back the header and any line items already inserted before the exception is
         // rethrown.
         transaction.Rollback();
@@ -420,22 +424,24 @@ namespace MicroStore {
 
       sqlReader = sqlCmdGetAllMaker.ExecuteReader();
 
-      while(sqlReader.Read()) {
-        Maker maker = new Maker();
-        maker.Id = (int)sqlReader["ID"];
-        maker.Address = (string)sqlReader["Address"];
-        maker.ContactName = (string)sqlReader["ContactName"];
-        maker.Fax = (string)sqlReader["Fax"];
-        maker.MailAddress = (string)sqlReader["MailAddress"];
-        maker.Name = (string)sqlReader["Name"];
-        maker.Phone = (string)sqlReader["Phone"];
+      try {
+        while(sqlReader.Read()) {
+          Maker maker = new Maker();
+          maker.Id = (int)sqlReader["ID"];
+          maker.Address = (string)sqlReader["Address"];
+          maker.ContactName = (string)sqlReader["ContactName"];
+          maker.Fax = (string)sqlReader["Fax"];
+          maker.MailAddress = (string)sqlReader["MailAddress"];
+          maker.Name = (string)sqlReader["Name"];
+          maker.Phone = (string)sqlReader["Phone"];
+          maker.Url = (string)sqlReader["Url"];
 
-        alMakers.Add(maker);
+          alMakers.Add(maker);
+        }
+      } finally {
+        sqlReader.Close();
+        this.sqlConnection.Close();
       }
-
-      sqlReader.Close();
-
-      this.sqlConnection.Close();
 
       if(alMakers.Count == 0)
         return null;
@@ -469,20 +475,21 @@ namespace MicroStore {
         return new Maker();
       }
 
-      maker.Id = (int)sqlReader["ID"];
-      maker.Address = (string)sqlReader["Address"];
-      maker.ContactName = (string)sqlReader["ContactName"];
-      maker.Fax = (string)sqlReader["Fax"];
-      maker.MailAddress = (string)sqlReader["MailAddress"];
-      maker.Name = (string)sqlReader["Name"];
-      maker.Phone = (string)sqlReader["Phone"];
-      // The SELECT aliases this column as Url. SqlDataReader falls back to a case-insensitive name
-      // match, so "URL" still resolves.
-      maker.Url = (string)sqlReader["URL"];
-
-      sqlReader.Close();
-
-      this.sqlConnection.Close();
+      try {
+        maker.Id = (int)sqlReader["ID"];
+        maker.Address = (string)sqlReader["Address"];
+        maker.ContactName = (string)sqlReader["ContactName"];
+        maker.Fax = (string)sqlReader["Fax"];
+        maker.MailAddress = (string)sqlReader["MailAddress"];
+        maker.Name = (string)sqlReader["Name"];
+        maker.Phone = (string)sqlReader["Phone"];
+        // The SELECT aliases this column as Url. SqlDataReader falls back to a case-insensitive name
+        // match, so "URL" still resolves.
+        maker.Url = (string)sqlReader["URL"];
+      } finally {
+        sqlReader.Close();
+        this.sqlConnection.Close();
+      }
 
       return maker;
     }

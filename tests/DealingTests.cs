@@ -106,13 +106,17 @@ namespace MicroStore.Tests {
         Arg("dtDate", "2002-03-02T00:00:00"));
       Assert.Equal(Soap + "Fault", answer.Name);
       Assert.Empty(Rows("SELECT 担当者名 FROM 発注 WHERE 担当者名 = @p", "取消次郎"));
+      var noItems = Call("SetOrder", Arg("intShopId", 1), Arg("strPersonName", "取消次郎"), Arg("dtDate", "2002-03-02T00:00:00"));
+      Assert.Equal(Soap + "Fault", noItems.Name);
+      Assert.Empty(Rows("SELECT state FROM pg_stat_activity WHERE datname = @p AND state = 'idle in transaction'", "microstore"));
     }
 
     [Fact]
     public void GetMakersGivesEveryMaker() {
       var makers = Result("GetMakers").Elements(Ns + "Maker");
-      Assert.Equal(new[] { "1 さくら食品 佐藤一郎 info@sakura.example", "2 みどり飲料 鈴木花子 info@midori.example" },
-        makers.Select(m => $"{Value(m, "Id")} {Value(m, "Name")} {Value(m, "ContactName")} {Value(m, "MailAddress")}"));
+      Assert.Equal(new[] { "1 さくら食品 http://sakura.example/ 佐藤一郎 info@sakura.example",
+          "2 みどり飲料 http://midori.example/ 鈴木花子 info@midori.example" },
+        makers.Select(m => $"{Value(m, "Id")} {Value(m, "Name")} {Value(m, "Url")} {Value(m, "ContactName")} {Value(m, "MailAddress")}"));
     }
 
     [Fact]
