@@ -381,16 +381,16 @@ namespace MicroStore {
       // that command's Transaction is set, so both commands need it.
       this.sqlCmdSetOrder.Transaction = transaction;
       this.sqlCmdSetProductInOrder.Transaction = transaction;
-      decimal iOrderNumber = new Decimal();
+      decimal decOrderNumber = 0;
 
       try {
         // SELECT @@IDENTITY arrives as a decimal, hence the decimal return type. The same value is
         // passed as the Int parameter @OrderID for every line item.
-        iOrderNumber = (decimal)this.sqlCmdSetOrder.ExecuteScalar();
+        decOrderNumber = (decimal)this.sqlCmdSetOrder.ExecuteScalar();
       
         // An empty orderItems array still commits an order header with no line items.
         for(int i = 0; i < orderItems.Length; i++) {
-          this.sqlCmdSetProductInOrder.Parameters["@OrderID"].Value = iOrderNumber;
+          this.sqlCmdSetProductInOrder.Parameters["@OrderID"].Value = decOrderNumber;
           this.sqlCmdSetProductInOrder.Parameters["@ProductID"].Value = orderItems[i].Id;
           this.sqlCmdSetProductInOrder.Parameters["@Count"].Value = orderItems[i].Count;
           this.sqlCmdSetProductInOrder.ExecuteNonQuery();
@@ -408,7 +408,7 @@ namespace MicroStore {
       transaction.Commit();
       this.sqlConnection.Close();
 
-      return iOrderNumber;
+      return decOrderNumber;
     }
 
     /// <summary>
